@@ -83,11 +83,7 @@ public sealed class StorageContextTests : IDisposable
             Assert.Equal(new byte[] { 2 }, pair.Value);
         }
 
-        using (var db = NewContext())
-        {
-            db.Add(new StoragePair(2, version.Id, new byte[] { 3 }));
-            Assert.Throws<DbUpdateException>(() => db.SaveChanges());
-        }
+        Assert.Throws<DbUpdateException>(() => Saved(new StoragePair(2, version.Id, new byte[] { 3 })));
     }
 
     [Fact]
