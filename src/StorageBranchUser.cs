@@ -12,7 +12,7 @@ namespace Sellerix.Storage.DAL.Models
         [Key]
         [Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int StorageBranchId { get; set; }
+        public long StorageBranchId { get; set; }
 
         [Key]
         [Column(Order = 10)]
@@ -29,13 +29,13 @@ namespace Sellerix.Storage.DAL.Models
         {
         }
 
-        public StorageBranchUser(int storageBranchId, long userId)
+        public StorageBranchUser(long storageBranchId, long userId)
         {
             StorageBranchId = storageBranchId;
             UserId = userId;
         }
 
-        public StorageBranchUser(int storageBranchId, long userId, StorageBranch storageBranch = null)
+        public StorageBranchUser(long storageBranchId, long userId, StorageBranch storageBranch = null)
             : this(storageBranchId, userId)
         {
             Update(storageBranch);

@@ -1,5 +1,6 @@
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using Sellerix.Storage.DAL.Models;
 using Sellerix.Storage.DAL.Models.Enums;
 using System;
@@ -141,6 +142,15 @@ public sealed class StorageContextTests : IDisposable
 
         using var db = NewContext();
         Assert.Equal("one", db.Set<StorageInfo>().Find(5L, (byte)1, (byte)1)!.Text);
+    }
+
+    [Fact]
+    public void OlderStorageBranchUser_ForeignKeyTargetsTheLongStorageBranchKey()
+    {
+        var model = new ModelBuilder(SqliteConventionSetBuilder.Build());
+        model.Entity<StorageBranchUser>().HasKey(e => new { e.StorageBranchId, e.UserId });
+        var key = model.FinalizeModel().FindEntityType(typeof(StorageBranchUser))!.GetForeignKeys().Single();
+        Assert.Equal(nameof(StorageBranch.Id), key.PrincipalKey.Properties.Single().Name);
     }
 
     [Theory]
