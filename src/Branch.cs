@@ -36,12 +36,12 @@ public class Branch
     /// </summary>
     public Branch( int? parentId, string name, bool isActive, int created, int updated, string tags, BranchTypeEnum type,
                  Branch? parentBranch = default, BranchOptions? options = default,
-                 ICollection<BranchVersion>? versionBranchReferences = default, BranchCreator? branchCreator = default, ICollection<GameUserBranch>? gameUserBranches = default,
+                 ICollection<BranchVersion>? branchVersions = default, BranchCreator? branchCreator = default, ICollection<GameUserBranch>? gameUserBranches = default,
                  ICollection<StorageVersion>? versions = default, ICollection<Branch>? childrenBranches = default, ICollection<ApplicationUserBranchRole>? applicationUserBranchRoles = default)
         : this()
     {
         Update( parentId, name, isActive, created, updated, tags, type, parentBranch,
-             options, versionBranchReferences, branchCreator, gameUserBranches, versions, childrenBranches, applicationUserBranchRoles);
+             options, branchVersions, branchCreator, gameUserBranches, versions, childrenBranches, applicationUserBranchRoles);
     }
 
     /// <summary>

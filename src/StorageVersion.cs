@@ -25,10 +25,10 @@ public class StorageVersion
     /// </summary>
     public StorageVersion(Guid userId, int created, string? reason,
         ICollection<StoragePair>? storagePairs = default,
-        ICollection<BranchVersion>? versionBranchReferences = default, ICollection<Branch>? branches = default) 
+        ICollection<BranchVersion>? branchVersions = default, ICollection<Branch>? branches = default) 
         : this()
     {
-        Update( userId, created, reason, storagePairs, versionBranchReferences, branches);
+        Update( userId, created, reason, storagePairs, branchVersions, branches);
     }
 
     /// <summary>
@@ -38,7 +38,7 @@ public class StorageVersion
         Guid? userId = default, int? created = default, 
         string? reason = default,
         ICollection<StoragePair>? storagePairs = default,
-        ICollection<BranchVersion>? versionBranchReferences = default
+        ICollection<BranchVersion>? branchVersions = default
         , ICollection<Branch>? branches = default)
     {
         if(userId is not null)
@@ -51,8 +51,8 @@ public class StorageVersion
         if (storagePairs is not null)
             StoragePairs = storagePairs;
         
-        if (versionBranchReferences is not null)
-            BranchVersions = versionBranchReferences;
+        if (branchVersions is not null)
+            BranchVersions = branchVersions;
         
         if (branches is not null)
             Branches = branches;
