@@ -39,7 +39,7 @@ public class BranchVersion
             Branch = branch;
     }
 }
-public class VersionBranchReferenceConfiguration : IEntityTypeConfiguration<BranchVersion>
+public class BranchVersionConfiguration : IEntityTypeConfiguration<BranchVersion>
 {
     public void Configure(EntityTypeBuilder<BranchVersion> entity)
     {

@@ -59,7 +59,7 @@ public class StorageVersion
     }
 }
 
-public class StorageVersionManagerConfiguration : IEntityTypeConfiguration<StorageVersion>
+public class StorageVersionConfiguration : IEntityTypeConfiguration<StorageVersion>
 {
     public void Configure(EntityTypeBuilder<StorageVersion> entity)
     {
